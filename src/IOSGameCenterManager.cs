@@ -109,4 +109,21 @@ public class IOSGameCenterManager : SingletonMB<IOSGameCenterManager>
 	public bool IsAuthenticated(){
 		return PlayGamesPlatform.Instance.IsAuthenticated();
 	}
+
+	/// <summary>
+	/// Skips a progress the server already holds, unless _reportAgain says the caller checked it.
+	/// </summary>
+	public void ReportAchievement(string _id, double _progress, bool _reportAgain = false){
+		if (!useSocial || !IsAuthenticated()) {
+			return;
+		}
+		if (!_reportAgain && AchievementsDATA.achievements.ContainsKey(_id) && AchievementsDATA.achievements[_id] >= _progress) {
+			return;
+		}
+		Social.ReportProgress (_id, _progress, (bool success) => {
+			if (success) {
+				AchievementsDATA.achievements[_id] = _progress;
+			}
+		});
+	}
 }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Reflector : MonoBehaviour
+{
+	public void Die()
+	{
+		Destroy(gameObject);
+	}
+}
