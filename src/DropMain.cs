@@ -48,18 +48,26 @@ public class DropMain : MonoBehaviour
 		exitingPortal = false;
 		gesture = new Gesture();
 		dropState = DropState.ReceivingGesture;
+
+		// The drop is spawned a frame after the finger went down, where the stroke began.
+		gesture.AddPoint(GesturePoint(touch.startPosition));
 		FollowTouch();
+	}
+
+	Vector2 GesturePoint(Vector2 _screenPosition)
+	{
+		Vector3 point = Camera.main.ScreenPointToRay(_screenPosition).origin;
+		return new Vector2(point.x, point.z);
 	}
 
 	void FollowTouch()
 	{
-		Vector3 point = Camera.main.ScreenPointToRay(touch.position).origin;
-		Vector2 gesturePoint = new Vector2(point.x, point.z);
-		if (gesture.vecCount == 0 || (gesturePoint - gesture.gVectors[gesture.vecCount - 1]).magnitude > 0)
+		Vector2 point = GesturePoint(touch.position);
+		if ((point - gesture.gVectors[gesture.vecCount - 1]).magnitude > 0)
 		{
-			gesture.AddPoint(gesturePoint);
-			transform.position = new Vector3(point.x, transform.position.y, point.z);
+			gesture.AddPoint(point);
 		}
+		transform.position = new Vector3(point.x, transform.position.y, point.y);
 	}
 
 	void Update()
@@ -151,6 +159,7 @@ public class DropMain : MonoBehaviour
 		exitPosition = _position;
 		exitingPortal = true;
 		transform.position = new Vector3(_position.x, transform.position.y, _position.z);
+		Debug.Log("Drop leaves the portal at " + _position);
 	}
 
 	public void DetachFromCurrent()

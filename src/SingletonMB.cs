@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of the game's managers: Instance returns the scene's T, or makes a GameObject holding one.
+/// Base of the game's managers: Instance returns the scene's T, or makes a GameObject holding one,
+/// kept across level loads.
 /// </summary>
 public class SingletonMB<T> : MonoBehaviour where T : MonoBehaviour
 {
@@ -17,6 +18,7 @@ public class SingletonMB<T> : MonoBehaviour where T : MonoBehaviour
 				if (instance == null)
 				{
 					instance = new GameObject(typeof(T).Name).AddComponent<T>();
+					DontDestroyOnLoad(instance.gameObject);
 				}
 			}
 			return instance;

@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// A fresh world a test, started as the README's start command starts it, with its own PlayerPrefs
+/// folder and the log kept for the asserts.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly List<string> log = new List<string>();
+    protected readonly string data = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected void Boot(bool _debug = false, int _width = 1024, int _height = 768)
+    {
+        DeleteProgressGUI.isVisible = false;
+        DropMain.TRACKING = false;
+        Engine.log = log.Add;
+        Scenes.Boot(data, _debug, _width, _height);
+    }
+
+    /// <summary>Starts the game with saved progress and waits until the level has set up.</summary>
+    protected void StartAt(int _level, int _reached = -1)
+    {
+        Boot();
+        PlayerPrefs.SetInt("firstPlaySinceLevelsUpdate", 0);
+        PlayerPrefs.SetInt("levelLastPlayed", _level);
+        PlayerPrefs.SetInt("level", Math.Max(_level, _reached));
+        Player.Wait(0.6f);
+    }
+
+    protected void Play(string _commands)
+    {
+        foreach (string line in _commands.Split('\n'))
+        {
+            Player.Run(line);
+        }
+    }
+
+    protected static MainGame Game { get { return GameObject.Find("MainGameScripts").GetComponent<MainGame>(); } }
+    protected static T Find<T>(string _name) { return GameObject.Find(_name).GetComponent<T>(); }
+    protected bool Logged(string _text) { return log.Any(l => l.Contains(_text)); }
+
+    /// <summary>A stroke left of the three circles: its replay bursts them all.</summary>
+    protected const string CLEARING_STROKE = "draw 100,400 120,400 140,400 160,400 180,400 200,400";
+    protected const string LOOP = "draw 750,250 746,269 735,285 719,296 700,300 681,296 665,285 654,269 650,250 654,231 665,215 681,204 700,200 719,204 735,215 746,231 750,250";
+
+    protected void SignIn()
+    {
+        Player.Tap(new Vector2(964, 728));
+        Player.Wait(0.1f);
+    }
+
+    public void Dispose()
+    {
+        Engine.log = Console.WriteLine;
+        if (Directory.Exists(data))
+        {
+            Directory.Delete(data, true);
+        }
+    }
+}
