@@ -48,7 +48,13 @@ public abstract class GameTest : IDisposable
 
     /// <summary>A stroke left of the three circles: its replay bursts them all.</summary>
     protected const string CLEARING_STROKE = "draw 100,400 120,400 140,400 160,400 180,400 200,400";
-    protected const string LOOP = "draw 750,250 746,269 735,285 719,296 700,300 681,296 665,285 654,269 650,250 654,231 665,215 681,204 700,200 719,204 735,215 746,231 750,250";
+    protected static readonly string LOOP = Loop(700, 250);
+
+    /// <summary>A closed loop of radius 50 around the point, drawn from its right.</summary>
+    protected static string Loop(int _x, int _y)
+    {
+        return "draw " + string.Join(" ", Enumerable.Range(0, 17).Select(i => (int)(_x + 50 * Math.Cos(i * Math.PI / 8)) + "," + (int)(_y + 50 * Math.Sin(i * Math.PI / 8))));
+    }
 
     protected void SignIn()
     {

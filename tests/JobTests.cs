@@ -200,13 +200,14 @@ public class JobTests : GameTest
     [Fact]
     public void ScreenFitting_FollowsTheScreen()
     {
-        Boot(false, 1366, 768);
+        Boot(false, 2048, 1536);
         Play("wait 1");
 
         Assert.Equal(2, QualitySettings.antiAliasing);
-        Assert.Equal(1366f / 768 * 0.75f * 100, GameObject.Find("BgPlane").transform.localScale.x, 3);
-        Assert.True(Find<ObstacleMain>("WideScreenObstacle").collider.enabled);
-        Assert.Equal(1f, Find<tk2dSprite>("Hand").scale.x, 3);
+        Assert.Equal(2048f / 1536 * 0.75f * 100, GameObject.Find("BgPlane").transform.localScale.x, 3);
+        Assert.Null(GameObject.Find("WideScreenObstacle").collider);
+        Assert.Equal(0.5f, Find<tk2dSprite>("Hand").scale.x, 3);
+        Assert.Equal(0.5f, Find<tk2dSprite>("frontCircle").scale.x, 3);
     }
 
     [Fact]
