@@ -86,7 +86,7 @@ public class TouchKit : MonoBehaviour
                 }
             }
             touch.position = t.position;
-            if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled)
+            if (t.phase == TouchPhase.Ended)
             {
                 live.Remove(t.fingerId);
                 foreach (TKAbstractGestureRecognizer r in recognizers.ToList())

@@ -34,7 +34,6 @@ namespace UnityEngine
         /// <summary>Where the log goes; the console unless a test listens.</summary>
         public static Action<string> log = Console.WriteLine;
         public static int frameCount { get; private set; }
-        public static bool hasQuit { get; private set; }
 
         /// <summary>An empty world: no objects, prefabs, input, time or loaded PlayerPrefs.</summary>
         public static void NewWorld(string _dataPath, int _width = 1024, int _height = 768, float _dpi = 132)
@@ -50,7 +49,6 @@ namespace UnityEngine
             levelLoader = null;
             pendingLevel = -1;
             frameCount = 0;
-            hasQuit = false;
             Time.time = 0;
             Application.persistentDataPath = _dataPath;
             Application.loadedLevel = 0;
@@ -455,7 +453,6 @@ namespace UnityEngine
         {
             Broadcast("OnApplicationQuit");
             PlayerPrefs.Save();
-            hasQuit = true;
         }
     }
 
@@ -509,8 +506,7 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         LinuxPlayer,
-        IPhonePlayer,
-        Android
+        IPhonePlayer
     }
 
     public static class Application

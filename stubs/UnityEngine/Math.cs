@@ -26,9 +26,6 @@ namespace UnityEngine
         public static Vector2 operator -(Vector2 _a, Vector2 _b) { return new Vector2(_a.x - _b.x, _a.y - _b.y); }
         public static Vector2 operator *(Vector2 _a, float _d) { return new Vector2(_a.x * _d, _a.y * _d); }
         public static implicit operator Vector3(Vector2 _v) { return new Vector3(_v.x, _v.y, 0); }
-        public static implicit operator Vector2(Vector3 _v) { return new Vector2(_v.x, _v.y); }
-
-        public override string ToString() { return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ")"; }
     }
 
     public struct Vector3
@@ -55,9 +52,7 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 _a, Vector3 _b) { return new Vector3(_a.x + _b.x, _a.y + _b.y, _a.z + _b.z); }
         public static Vector3 operator -(Vector3 _a, Vector3 _b) { return new Vector3(_a.x - _b.x, _a.y - _b.y, _a.z - _b.z); }
-        public static Vector3 operator -(Vector3 _a) { return new Vector3(-_a.x, -_a.y, -_a.z); }
         public static Vector3 operator *(Vector3 _a, float _d) { return new Vector3(_a.x * _d, _a.y * _d, _a.z * _d); }
-        public static Vector3 operator *(float _d, Vector3 _a) { return _a * _d; }
         public static Vector3 operator /(Vector3 _a, float _d) { return new Vector3(_a.x / _d, _a.y / _d, _a.z / _d); }
         public static bool operator ==(Vector3 _a, Vector3 _b) { return (_a - _b).sqrMagnitude < 1e-9f; }
         public static bool operator !=(Vector3 _a, Vector3 _b) { return !(_a == _b); }
@@ -161,8 +156,6 @@ namespace UnityEngine
         {
             return new Color(_a.r + (_b.r - _a.r) * _t, _a.g + (_b.g - _a.g) * _t, _a.b + (_b.b - _a.b) * _t, _a.a + (_b.a - _a.a) * _t);
         }
-
-        public override string ToString() { return "RGBA(" + r.ToString("F2") + ", " + g.ToString("F2") + ", " + b.ToString("F2") + ", " + a.ToString("F2") + ")"; }
     }
 
     public struct Rect
@@ -191,7 +184,6 @@ namespace UnityEngine
         public static float Abs(float _f) { return Math.Abs(_f); }
         public static float Min(float _a, float _b) { return Math.Min(_a, _b); }
         public static float Max(float _a, float _b) { return Math.Max(_a, _b); }
-        public static int Max(int _a, int _b) { return Math.Max(_a, _b); }
         public static float Round(float _f) { return (float)Math.Round(_f, MidpointRounding.ToEven); }
         public static int RoundToInt(float _f) { return (int)Math.Round(_f, MidpointRounding.ToEven); }
         public static float Clamp(float _f, float _min, float _max) { return Math.Max(_min, Math.Min(_max, _f)); }

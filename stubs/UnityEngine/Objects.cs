@@ -187,8 +187,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 
         public Collider collider { get { return go.collider; } }
         public Renderer renderer { get { return go.renderer; } }
@@ -196,7 +194,7 @@ namespace UnityEngine
         public Animation animation { get { return go.animation; } }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         Transform parentTransform;
         internal List<Transform> children = new List<Transform>();
@@ -284,8 +282,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public IEnumerator GetEnumerator() { return children.GetEnumerator(); }
     }
 
     public class Behaviour : Component
