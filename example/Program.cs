@@ -28,7 +28,6 @@ public static class Program
         }
 
         Scenes.Boot(data, debug, width, height);
-        Player.Wait(0.5f);
         string line;
         while ((line = Console.ReadLine()) != null)
         {

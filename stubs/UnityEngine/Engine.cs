@@ -55,6 +55,8 @@ namespace UnityEngine
             PlayerPrefs.Reload();
             SetScreen(_width, _height, _dpi);
             SetInput(new Touch[0]);
+            GUI.BeginFrame();
+            GUI.EndFrame();
             Social.Active = new SocialPlatforms.Local();
             GooglePlayGames.PlayGamesPlatform.signInFails = false;
             GooglePlayGames.PlayGamesPlatform.instance = null;
