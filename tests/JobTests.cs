@@ -31,7 +31,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Fail_AnObstacleResetsTheLevel()
+    public void Fail_AnObstacleOrLeavingTheScreenResetsTheLevel()
     {
         StartAt(1);
         // Down and to the left: through the circle at (600,400), then into the obstacle at (500,150).
@@ -40,6 +40,12 @@ public class JobTests : GameTest
         Assert.True(Logged("ObstacleHitHandler"));
         Assert.Equal(0, LevelManager.collectiblesCollected);
         Assert.Equal(DropMain.DropState.Dead, Game.currentDrop.dropState);
+
+        // Up through the circle at (300,400) and off the top of the screen.
+        Play("draw 300,250 300,260 300,270 300,280 300,290 300,300\nwait 0.3");
+        Assert.Equal(1, LevelManager.collectiblesCollected);
+        Player.Wait(1);
+        Assert.Equal(0, LevelManager.collectiblesCollected);
     }
 
     [Fact]

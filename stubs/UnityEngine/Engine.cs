@@ -33,7 +33,7 @@ namespace UnityEngine
 
         /// <summary>Where the log goes; the console unless a test listens.</summary>
         public static Action<string> log = Console.WriteLine;
-        public static int frameCount { get; private set; }
+        static int frameCount;
 
         /// <summary>An empty world: no objects, prefabs, input, time or loaded PlayerPrefs.</summary>
         public static void NewWorld(string _dataPath, int _width = 1024, int _height = 768, float _dpi = 132)
@@ -279,9 +279,9 @@ namespace UnityEngine
                 .OfType<MonoBehaviour>().Where(mb => mb.enabled && !mb.destroyed).ToList();
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour _owner, IEnumerator _routine, string _name)
+        internal static Coroutine StartCoroutine(MonoBehaviour _owner, IEnumerator _routine)
         {
-            Coroutine c = new Coroutine { owner = _owner, name = _name };
+            Coroutine c = new Coroutine { owner = _owner };
             c.stack.Push(_routine);
             coroutines.Add(c);
             Resume(c);
@@ -354,7 +354,7 @@ namespace UnityEngine
                     IEnumerator routine = Send(mb, "Start") as IEnumerator;
                     if (routine != null)
                     {
-                        StartCoroutine(mb, routine, null);
+                        StartCoroutine(mb, routine);
                     }
                 }
             }
@@ -461,7 +461,6 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal string name;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;
         internal int yieldFrame;

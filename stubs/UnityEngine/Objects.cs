@@ -296,12 +296,12 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator _routine)
         {
-            return Engine.StartCoroutine(this, _routine, null);
+            return Engine.StartCoroutine(this, _routine);
         }
 
         public Coroutine StartCoroutine(string _methodName)
         {
-            return Engine.StartCoroutine(this, (IEnumerator)Engine.Send(this, _methodName), _methodName);
+            return Engine.StartCoroutine(this, (IEnumerator)Engine.Send(this, _methodName));
         }
 
         public void StopAllCoroutines()
