@@ -124,6 +124,7 @@ public static class Scenes
     /// </summary>
     public static void BuildLevel(int _level)
     {
+        Debug.Log("[scene] level " + _level);
         Camera();
 
         GameObject scripts = new GameObject("MainGameScripts");
