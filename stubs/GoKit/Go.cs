@@ -140,10 +140,6 @@ public class AbstractGoTween
     }
 }
 
-public class GoTween : AbstractGoTween
-{
-}
-
 public class Go : MonoBehaviour
 {
     public static GoEaseType defaultEaseType = GoEaseType.Linear;
@@ -164,7 +160,7 @@ public class Go : MonoBehaviour
         }
     }
 
-    internal static GoTween Add(object _target, float _duration, GoTweenConfig _config, bool _isFrom)
+    internal static AbstractGoTween Add(object _target, float _duration, GoTweenConfig _config, bool _isFrom)
     {
         GoTweenConfig copy = new GoTweenConfig
         {
@@ -173,7 +169,7 @@ public class Go : MonoBehaviour
             easeType = _config.easeType,
             onCompleteHandler = _config.onCompleteHandler
         };
-        GoTween tween = new GoTween { target = _target, duration = _duration, config = copy, isFrom = _isFrom };
+        AbstractGoTween tween = new AbstractGoTween { target = _target, duration = _duration, config = copy, isFrom = _isFrom };
         if (_isFrom)
         {
             tween.Advance(0);
@@ -182,7 +178,7 @@ public class Go : MonoBehaviour
         return tween;
     }
 
-    public static GoTween to(object _target, float _duration, GoTweenConfig _config)
+    public static AbstractGoTween to(object _target, float _duration, GoTweenConfig _config)
     {
         return Add(_target, _duration, _config, false);
     }
@@ -228,12 +224,12 @@ public class Go : MonoBehaviour
 
 public static class GoKitTweenExtensions
 {
-    public static GoTween scaleTo(this Transform _self, float _duration, Vector3 _endValue, bool _isRelative = false)
+    public static AbstractGoTween scaleTo(this Transform _self, float _duration, Vector3 _endValue, bool _isRelative = false)
     {
         return Go.Add(_self, _duration, new GoTweenConfig().vector3Prop("localScale", _endValue, _isRelative), false);
     }
 
-    public static GoTween scaleFrom(this Transform _self, float _duration, Vector3 _startValue, bool _isRelative = false)
+    public static AbstractGoTween scaleFrom(this Transform _self, float _duration, Vector3 _startValue, bool _isRelative = false)
     {
         return Go.Add(_self, _duration, new GoTweenConfig().vector3Prop("localScale", _startValue, _isRelative), true);
     }
