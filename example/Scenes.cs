@@ -119,8 +119,8 @@ public static class Scenes
 
     /// <summary>
     /// Circles at (300,400), (450,400) and (600,400); an obstacle at (500,150) and one at (500,700)
-    /// kept only on wide screens; a detonator at (800,550) with four guns; a fixed portal at
-    /// (150,600); a reflector at (900,150).
+    /// kept only on wide screens; a turning detonator at (800,550) and one that doesn't turn at
+    /// (800,200), each with four guns; a fixed portal at (150,600); a reflector at (900,150).
     /// </summary>
     public static void BuildLevel(int _level)
     {
@@ -144,19 +144,10 @@ public static class Scenes
         Placeholder("Obstacle", "Obstacle", construction, 500, 150, 60, Color.black).AddComponent<ObstacleMain>();
         Placeholder("WideScreenObstacle", "Obstacle", construction, 500, 700, 40, Color.black).AddComponent<ObstacleMain>().removeIfRatio43 = true;
 
-        GameObject detonator = Item("Detonator", "Detonator", construction, 800, 550, 1);
-        Placeholder("BG", "Untagged", detonator.transform, 800, 550, 60, new Color(0.6f, 0.3f, 0.8f));
-        for (int i = 0; i < 4; i++)
-        {
-            GameObject gun = new GameObject("Gun" + i);
-            gun.transform.parent = detonator.transform;
-            gun.transform.localPosition = Quaternion.Euler(0, 90 * i, 0) * new Vector3(40, 0, 0);
-            Sprite(gun);
-            gun.AddComponent<DetonatorGunMain>();
-        }
-        DetonatorMain detonatorMain = detonator.AddComponent<DetonatorMain>();
+        DetonatorMain detonatorMain = Detonator("Detonator", construction, 800, 550, new Color(0.6f, 0.3f, 0.8f));
         detonatorMain.rotates = true;
         detonatorMain.cycleDuration = 4;
+        Detonator("Detonator2", construction, 800, 200, new Color(0.3f, 0.8f, 0.5f));
 
         Item("FixedPortal", "Portal", construction, 150, 600, 80).AddComponent<PortalMain>().fixedPortal = true;
         Item("Reflector", "Reflector", construction, 900, 150, 40).AddComponent<Reflector>();
@@ -181,6 +172,22 @@ public static class Scenes
             last.AddComponent<MeshRenderer>().enabled = false;
             last.AddComponent<LastLevelMain>();
         }
+    }
+
+    /// <summary>A detonator with four guns at right angles; it turns only if `rotates` is set.</summary>
+    static DetonatorMain Detonator(string _name, Transform _parent, float _x, float _z, Color _color)
+    {
+        GameObject detonator = Item(_name, "Detonator", _parent, _x, _z, 1);
+        Placeholder("BG", "Untagged", detonator.transform, _x, _z, 60, _color);
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject gun = new GameObject("Gun" + i);
+            gun.transform.parent = detonator.transform;
+            gun.transform.localPosition = Quaternion.Euler(0, 90 * i, 0) * new Vector3(40, 0, 0);
+            Sprite(gun);
+            gun.AddComponent<DetonatorGunMain>();
+        }
+        return detonator.AddComponent<DetonatorMain>();
     }
 
     static Transform SwipeHint()

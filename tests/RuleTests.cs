@@ -108,7 +108,18 @@ public class RuleTests : GameTest
         Player.Wait(0.5f);
 
         Assert.True(Find<CollectibleMain>("Circle0").isCollected());
-        Assert.False(projectile.collider.enabled);
+        Assert.True((projectile.transform.position - GameObject.Find("Circle0").transform.position).magnitude < 40);
+    }
+
+    [Fact]
+    public void Projectile_SetsOffAnotherDetonatorAndDiesOnIt()
+    {
+        StartAt(1);
+        Play("wait 0.5\ndraw 620,550 640,550 660,550 680,550\nwait 0.8");
+
+        Assert.Equal(2, LevelManager.detonatorsHit);
+        Vector3 second = GameObject.Find("Detonator2").transform.position;
+        Assert.Contains(GameObject.FindGameObjectsWithTag("Projectile"), p => (p.transform.position - second).magnitude < 40);
     }
 
     [Fact]

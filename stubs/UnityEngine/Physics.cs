@@ -108,7 +108,7 @@ namespace UnityEngine
                 }
             }
             touching = now;
-            foreach ((Collider a, Collider b) in entered)
+            foreach ((Collider a, Collider b) in entered.Where(e => e.Item1.Live && e.Item2.Live).ToList())
             {
                 Trigger(a, b);
                 Trigger(b, a);
@@ -117,10 +117,6 @@ namespace UnityEngine
 
         static void Trigger(Collider _self, Collider _other)
         {
-            if (!_self.Live || !_other.Live)
-            {
-                return;
-            }
             foreach (MonoBehaviour mb in _self.go.components.OfType<MonoBehaviour>().Where(m => m.enabled).ToList())
             {
                 Engine.Send(mb, "OnTriggerEnter", _other);
