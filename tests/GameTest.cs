@@ -48,6 +48,10 @@ public abstract class GameTest : IDisposable
 
     /// <summary>A stroke left of the three circles: its replay bursts them all.</summary>
     protected const string CLEARING_STROKE = "draw 100,400 120,400 140,400 160,400 180,400 200,400";
+    /// <summary>A stroke below the circle at (300,400): its replay bursts it and leaves the top.</summary>
+    protected const string UPWARD_STROKE = "draw 300,250 300,260 300,270 300,280 300,290 300,300";
+    /// <summary>A stroke left of the turning detonator at (800,550): its replay sets it off.</summary>
+    protected const string DETONATOR_STROKE = "draw 620,550 640,550 660,550 680,550";
     protected static readonly string LOOP = Loop(700, 250);
 
     /// <summary>A closed loop of radius 50 around the point, drawn from its right.</summary>

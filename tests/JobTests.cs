@@ -22,7 +22,7 @@ public class JobTests : GameTest
     public void DrawStroke_ReplaysItAndBurstsTheCirclesItPasses()
     {
         StartAt(1);
-        Play("draw 300,250 300,260 300,270 300,280 300,290 300,300\nwait 0.3");
+        Play(UPWARD_STROKE + "\nwait 0.3");
 
         Assert.Equal(1, Game.dropCount);
         Assert.Equal(DropMain.DropState.MovingGesture, Game.currentDrop.dropState);
@@ -42,7 +42,7 @@ public class JobTests : GameTest
         Assert.Equal(DropMain.DropState.Dead, Game.currentDrop.dropState);
 
         // Up through the circle at (300,400) and off the top of the screen.
-        Play("draw 300,250 300,260 300,270 300,280 300,290 300,300\nwait 0.3");
+        Play(UPWARD_STROKE + "\nwait 0.3");
         Assert.Equal(1, LevelManager.collectiblesCollected);
         Player.Wait(1);
         Assert.Equal(0, LevelManager.collectiblesCollected);
@@ -52,7 +52,7 @@ public class JobTests : GameTest
     public void Detonator_SetOffByADropFiresEveryGunOutward()
     {
         StartAt(1);
-        Play("draw 620,550 640,550 660,550 680,550\nwait 0.2");
+        Play(DETONATOR_STROKE + "\nwait 0.2");
 
         DetonatorProjectileMain[] projectiles = GameObject.FindGameObjectsWithTag("Projectile").Select(p => p.GetComponent<DetonatorProjectileMain>()).ToArray();
         Assert.Equal(4, projectiles.Length);

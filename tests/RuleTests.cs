@@ -43,7 +43,7 @@ public class RuleTests : GameTest
     public void Stroke_ANewOneDetachesTheOldDropAndResetsTheLevel()
     {
         StartAt(1);
-        Play("draw 300,250 300,260 300,270 300,280 300,290 300,300\nwait 0.3");
+        Play(UPWARD_STROKE + "\nwait 0.3");
         Assert.Equal(1, LevelManager.collectiblesCollected);
 
         Play("draw 100,100 100,110");
@@ -88,7 +88,7 @@ public class RuleTests : GameTest
 
     static DetonatorProjectileMain SetOffDetonator()
     {
-        Player.Run("draw 620,550 640,550 660,550 680,550");
+        Player.Run(DETONATOR_STROKE);
         Player.Wait(0.1f);
         return GameObject.FindGameObjectsWithTag("Projectile")[0].GetComponent<DetonatorProjectileMain>();
     }
@@ -115,7 +115,7 @@ public class RuleTests : GameTest
     public void Projectile_SetsOffAnotherDetonatorAndDiesOnIt()
     {
         StartAt(1);
-        Play("wait 0.5\ndraw 620,550 640,550 660,550 680,550\nwait 0.8");
+        Play("wait 0.5\n" + DETONATOR_STROKE + "\nwait 0.8");
 
         Assert.Equal(2, LevelManager.detonatorsHit);
         Vector3 second = GameObject.Find("Detonator2").transform.position;
