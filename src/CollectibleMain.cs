@@ -32,6 +32,7 @@ public class CollectibleMain : MonoBehaviour
 
 		myCollider = gameObject.GetComponent<SphereCollider>();
 		myCollider.isTrigger = true;
+		colliderRadius = myCollider.radius;
 
 		collected = false;
 	}
@@ -279,6 +280,9 @@ public class CollectibleMain : MonoBehaviour
 
 	public void ShowOnPos(Vector3 _pos)
 	{
+	  SetUp(_pos);
+	  frontCircle.transform.position = new Vector3(_pos.x, frontCircle.transform.position.y, _pos.z);
+	  bgCircle.transform.position = new Vector3(_pos.x, bgCircle.transform.position.y, _pos.z);
 	  EnableCollider(true);
 	  gameObject.SetActive(true);
 	}

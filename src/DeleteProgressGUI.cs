@@ -15,8 +15,6 @@ public class DeleteProgressGUI : MonoBehaviour
 
     void Start()
     {
-        // All saved PlayerPrefs are wiped every time this object starts.
-        PlayerPrefs.DeleteAll();
         DontDestroyOnLoad(gameObject);
 
         keyToUnlock = 0;

@@ -102,6 +102,7 @@ public class IOSGameCenterManager : SingletonMB<IOSGameCenterManager>
 		if (PlayGamesPlatform.Instance.IsAuthenticated()) {
 			Social.ShowAchievementsUI ();
 		} else {
+			authenticating = true;
 			Social.localUser.Authenticate (ProcessAuthentication);
 		}
 	}

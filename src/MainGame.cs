@@ -283,6 +283,10 @@ public class MainGame : MonoBehaviour
         DetachCurrentDrop ();
         yield return null;
 
+        // A touch that ended during the wait gets no drop and sets no flag.
+        if(_touch.phase == TouchPhase.Ended)
+            yield break;
+
         if(!showLevelSelectionGUI || !levelSelect.hasUserInteraction ())
         {
             //Hit test...

@@ -43,9 +43,10 @@ public class ObstacleMain : MonoBehaviour
 
     void Start()
     {
-        // Removes the obstacle on 4:3-like screens (ratio at most 1.6) when flagged, or always
-        // when removeIfRatio169 is set; it then stays invisible and has no collider.
-        if((removeIfRatio43 && ScreenHelper.Instance.screenRatio <= 1.6f) || removeIfRatio169)
+        // Removes the obstacle on 4:3-like screens (ratio at most 1.6) when removeIfRatio43 is set,
+        // or on wider screens when removeIfRatio169 is set; it then stays invisible and has no
+        // collider.
+        if((removeIfRatio43 && ScreenHelper.Instance.screenRatio <= 1.6f) || (removeIfRatio169 && ScreenHelper.Instance.screenRatio > 1.6f))
         {
             Destroy ( gameObject.GetComponent<SphereCollider>() );
             isInvisible = true;

@@ -170,6 +170,10 @@ public class JobTests : GameTest
 
         Play("tap 190,738");
         Assert.Equal(58, PlayerPrefs.GetInt("level"));
+        Engine.Quit();
+        Boot(true);
+        Play("wait 0.5\nkey T");
+        Assert.Equal(58, PlayerPrefs.GetInt("level"));
         Play("tap 480,738\ntap 480,738");
         Assert.True(PlayerPrefs.HasKey("level"));
         Play("tap 480,738");
@@ -212,6 +216,11 @@ public class JobTests : GameTest
         Assert.Equal(2, QualitySettings.antiAliasing);
         Assert.Equal(2048f / 1536 * 0.75f * 100, GameObject.Find("BgPlane").transform.localScale.x, 3);
         Assert.Null(GameObject.Find("WideScreenObstacle").collider);
+        GameObject narrowScreenObstacle = new GameObject("NarrowScreenObstacle");
+        narrowScreenObstacle.AddComponent<SphereCollider>();
+        narrowScreenObstacle.AddComponent<ObstacleMain>().removeIfRatio169 = true;
+        Play("wait 0.1");
+        Assert.NotNull(narrowScreenObstacle.collider);
         Assert.Equal(0.5f, Find<tk2dSprite>("Hand").scale.x, 3);
         Assert.Equal(0.5f, Find<tk2dSprite>("frontCircle").scale.x, 3);
     }

@@ -40,6 +40,18 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void Circle_HiddenThenShownOnAnotherPlaceBurstsThere()
+    {
+        StartAt(1);
+        CollectibleMain circle = Find<CollectibleMain>("Circle0");
+        circle.Hide();
+        circle.ShowOnPos(new Vector3(200, 0, 400));
+        Play("draw 220,250 220,260 220,270 220,280 220,290 220,300\nwait 0.3");
+
+        Assert.True(circle.isCollected());
+    }
+
+    [Fact]
     public void Stroke_ANewOneDetachesTheOldDropAndResetsTheLevel()
     {
         StartAt(1);

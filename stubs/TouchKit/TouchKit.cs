@@ -1,6 +1,6 @@
 // Replacement for the TouchKit gesture library, written from the game's calls: a runner kept across
-// level loads feeds Input's touches to the added recognizers every frame; a TKTouch's position is
-// kept current while its finger moves.
+// level loads feeds Input's touches to the added recognizers every frame; a TKTouch's position and
+// phase are kept current while its finger moves.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +10,7 @@ public class TKTouch
 {
     public int fingerId;
     public Vector2 position;
+    public TouchPhase phase;
     public Vector2 startPosition;
     public float startTime;
 }
@@ -86,6 +87,7 @@ public class TouchKit : MonoBehaviour
                 }
             }
             touch.position = t.position;
+            touch.phase = t.phase;
             if (t.phase == TouchPhase.Ended)
             {
                 live.Remove(t.fingerId);
