@@ -93,7 +93,7 @@ public class CollectibleMain : MonoBehaviour
 		{
 			bg = CircleFACTORY.Instance.GetCircle((int)(transform.localScale.x * 2), myColor, "bgCircle", CircleFACTORY.CircleType.PLAIN_WHITE);
 			// Simplifies to gameSpaceUnit / 2 + 0.25, whatever the scale; a unit of 1 gives 0.75.
-			bgScaleDown = (transform.localScale.x / (float)(transform.localScale.x * 2 / ScreenHelper.Instance.gameSpaceUnit) + 0.25f);
+			bgScaleDown = (transform.localScale.x / (transform.localScale.x * 2 / ScreenHelper.Instance.gameSpaceUnit) + 0.25f);
 		}
 
 		if (LevelDATA.currentLevel == 0)

@@ -102,7 +102,7 @@ void SetUpSprites()
 
 	// Sets the scale from the collection's half target height over half the screen height,
 	// replacing the factory scale.
-	float scl = frontCircle.Collection.halfTargetHeight / ((float)Screen.height * 0.5f);
+	float scl = frontCircle.Collection.halfTargetHeight / (Screen.height * 0.5f);
 	frontCircle.scale = new Vector3(scl, scl, scl);
 	frontCircle.color = myColor;
 	circleSpriteScale = frontCircle.scale;
@@ -120,7 +120,7 @@ string GetCircleSpriteName(int scle)
 	}
 
 	// Example: size 16 on retina looks up "CircleWhite_34".
-	string result = "CircleWhite_" + ((float)scle + 2);
+	string result = "CircleWhite_" + (scle + 2);
 	foreach (tk2dSpriteDefinition def in circleCollection.spriteDefinitions)
 	{
 	  if (def.name == result)

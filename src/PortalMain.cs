@@ -62,7 +62,7 @@ public class PortalMain : MonoBehaviour
             radius = myDrop.gesture.portalRadius;
             transform.localScale = new Vector3 ( radius * 2.0f,1.0f,radius * 2.0f );
 
-            ((transform.collider as SphereCollider)).radius = 0.49f;
+            (transform.collider as SphereCollider).radius = 0.49f;
 
             if(ScreenHelper.Instance.isRetina)
                 radius += 10;
@@ -117,8 +117,7 @@ public class PortalMain : MonoBehaviour
     {
         if(other.tag != "Drop")
         {
-            Object _portalmanagger = Object.FindObjectOfType ( typeof ( PortalManager ) );
-            (_portalmanagger as PortalManager).RemovePortal ( this );
+            (FindObjectOfType ( typeof ( PortalManager ) ) as PortalManager).RemovePortal ( this );
         }
     }
 
