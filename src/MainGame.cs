@@ -323,7 +323,7 @@ public class MainGame : MonoBehaviour
             //Events
             currentDrop.ObstacleHitEvent += ObstacleHitHandler;
             currentDrop.BecamePortalEvent += BecamePortalHandler;
-            currentDrop.PortalEnterEvent += PortalEnterEvent;
+            currentDrop.PortalEnterEvent += PortalEnterHandler;
 
             currentDrop.GestureOffscreenEvent += GestureLeftScreenHandler;
             gameState = GameState.ReceivingGesture;
@@ -341,7 +341,7 @@ public class MainGame : MonoBehaviour
             //detach
             currentDrop.ObstacleHitEvent -= ObstacleHitHandler;
             currentDrop.BecamePortalEvent -= BecamePortalHandler;
-            currentDrop.PortalEnterEvent -= PortalEnterEvent;
+            currentDrop.PortalEnterEvent -= PortalEnterHandler;
 
 
             currentDrop.DetachFromCurrent ();
@@ -512,12 +512,12 @@ public class MainGame : MonoBehaviour
     /// </summary>
     void BecamePortalHandler(DropMain _drop)
     {
-        currentDrop.PortalEnterEvent -= PortalEnterEvent;
+        currentDrop.PortalEnterEvent -= PortalEnterHandler;
 
         portalManager.CreatePortal ( _drop );
     }
 
-    void PortalEnterEvent (PortalMain _portal, DropMain _drop)
+    void PortalEnterHandler (PortalMain _portal, DropMain _drop)
     {
         portalManager.HandlePortalEnter ( _portal,_drop );
     }

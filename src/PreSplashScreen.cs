@@ -6,7 +6,7 @@ public class PreSplashScreen : MonoBehaviour {
 		GooglePlayGames.PlayGamesPlatform.Activate ();
 
 		// Reading the instance here creates the ScreenHelper before the other set-up steps run.
-		float screenRatio = SingletonMB<ScreenHelper>.Instance.cameraSize;
+		float cameraSize = SingletonMB<ScreenHelper>.Instance.cameraSize;
 
 		LevelDATA.Init ();
 		SingletonMB<CircleFACTORY>.Instance.Init ();
