@@ -22,7 +22,7 @@ public class DetonatorManager : MonoBehaviour
 	public void SetTweens()
 	{
 		// Example: on a 768-pixel-high screen, 384 / 384 gives a scale of 1.
-		float scl = 384 / (Screen.height * 0.5f);
+		float scl = ScreenHelper.Instance.CAMERA_SIZE / (Screen.height * 0.5f);
 		Vector3 vecScale = new Vector3(scl, scl, scl);
 		Vector3 vecScaleHigher = vecScale * 4;
 
